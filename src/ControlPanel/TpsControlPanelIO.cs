@@ -15,7 +15,6 @@ using DRAVEVIO.Robotics.Dcl.IOSystem;
 using DRAVEVIO.Robotics.Tps;
 using DRAVEVIO.Robotics.Tps.Controls;
 using DRAVEVIO.Robotics.Tps.Resources;
-using DRAVEVIO.Robotics.Tps.SystemSettings;
 
 namespace DRAVEVIO.Robotics.Tps.ControlPanel
 {
@@ -213,6 +212,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             try
             {
                 _ctrlIOPreferences = new TpsCtrlIOPreferences(_dclIO);
+                // The preferences control is the page of _tabIOPref, index 0.
+                _tbPageCtrls[0] = _ctrlIOPreferences;
                 // Leaves 40 pixels of MainPanel height free below the preferences control.
                 _ctrlIOPreferences.Height = this.MainPanel.Height - 40;
                 _ctrlIOPreferences.OnClose += new EventHandler(_onClose);

@@ -21,7 +21,7 @@ using MainMenu = DRAVEVIO.Robotics.Tps.Windows.Forms.MainMenu;
 
 namespace DRAVEVIO.Robotics.Tps.Controls
 {
-    internal class TpsCtrlIOPreferences : TpsControl, Tps.Controls.ITpsViewIoBackgroundLoading
+    internal class TpsCtrlIOPreferences : TpsCtrlTbPgDlg, Tps.Controls.ITpsViewIoBackgroundLoading
     {
         #region Types
         /// <summary>
@@ -541,9 +541,8 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                     {
                         /// Swap elements in the two lists, if they have same number of items.
                         Windows.Forms.ListViewItem tempItem = null;
-                        // _checkedSignals can hold a different count than the view, for example on
-                        // the first preview, which is built from the controller. A failure here is
-                        // reported and the view swap still goes ahead.
+                        // _checkedSignals holds the previewed items in the view's order. A failure
+                        // here is reported and the view swap still goes ahead.
                         try
                         {
                             tempItem = _checkedSignals.Items[i];
@@ -659,7 +658,14 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                         {
                             ListViewItem lstItm = new ListViewItem(signals[i].Name);
                             lstItm.SubItems.Add(this._getIODataType(signals[i]));
+                            lstItm.Tag = signals[i];
                             _listView.Items.Add(lstItm); ;
+                        }
+                        // Apply writes the order of _checkedSignals, so it takes the previewed items.
+                        _checkedSignals.Items.Clear();
+                        for (int i = 0; i < _listView.Items.Count; i++)
+                        {
+                            _checkedSignals.Items.Add(_listView.Items[i]);
                         }
                     }
                     else
@@ -1017,7 +1023,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
         /// <summary>
         /// Called when the Tab page gets activated.
         /// </summary>
-        public void TabPageActivate()
+        public override void TabPageActivate()
         {
             this._listView.Invalidate();
         }
