@@ -19,10 +19,7 @@ namespace DRAVEVIO.Robotics.Taf.Base
     {
         public TacAttribute(TacContainerType containerType)
         {
-            ContainerType = containerType;
         }
-
-        public TacContainerType ContainerType { get; private set; }
     }
 
     /// <summary>
@@ -35,15 +32,12 @@ namespace DRAVEVIO.Robotics.Taf.Base
         public TacControlPanelInfoAttribute(string titleKey, string descriptionKey, string dllName, string className)
         {
             TitleKey = titleKey;
-            DescriptionKey = descriptionKey;
-            DllName = dllName;
-            ClassName = className;
         }
 
+        /// <summary>
+        /// The resource key of the text that titles the plug-in's window.
+        /// </summary>
         public string TitleKey { get; private set; }
-        public string DescriptionKey { get; private set; }
-        public string DllName { get; private set; }
-        public string ClassName { get; private set; }
         public string ImagePath { get; set; }
     }
 
