@@ -108,6 +108,19 @@ namespace TpsControlPanelIO.Tests
                 panel.Press(3);
                 panel.Press(2);
                 Assert.Equal(new[] { "aiPressure", "aoConveyorSpeed", "diPartPresent", "doGripperClose" }, panel.Names);
+
+                // After an Apply in preview, a signal ticked and then unticked again leaves the list.
+                panel.ClickRow(0);
+                panel.Press(1);
+                panel.Press(3);
+                panel.Press(2);
+                panel.ClickRow(1);
+                panel.Press(2);
+                Assert.Equal("aiTemperature", panel.Names.Last());
+                panel.Press(2);
+                panel.ClickRow(1);
+                panel.Press(2);
+                Assert.Equal(new[] { "aoConveyorSpeed", "aiPressure", "diPartPresent", "doGripperClose" }, panel.Names);
             }
         }
 

@@ -291,12 +291,13 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                             {
                                 _dclIO.SetMostCommonSignal((IODataInfo)item.Tag, false);
                                 _mostCommons.Remove(((IODataInfo)(item.Tag)).Url);
-                                if (_mostComCustListExist)
+                            }
+                            // A custom list also holds signals ticked since the last Apply.
+                            if (_mostComCustListExist)
+                            {
+                                if (_checkedSignals.Items.Contains(item))
                                 {
-                                    if (_checkedSignals.Items.Contains(item))
-                                    {
-                                        _checkedSignals.Items.Remove(item);
-                                    }
+                                    _checkedSignals.Items.Remove(item);
                                 }
                             }
                         }
