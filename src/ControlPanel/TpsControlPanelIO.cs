@@ -288,8 +288,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                     if (disposing)
                     {
                         DclConsole.WriteLine("Dispose: TpsViewIO");
-                        // The IO system is released through the DclBase Dispose method.
-                        if (_dclIO != null) ((DclBase)_dclIO).Dispose();
+                        if (_dclIO != null) _dclIO.Dispose();
                         _dclIO = null;
 
                         // The progress window is normally disposed when loading finishes. This
