@@ -660,7 +660,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                             ListViewItem lstItm = new ListViewItem(signals[i].Name);
                             lstItm.SubItems.Add(this._getIODataType(signals[i]));
                             lstItm.Tag = signals[i];
-                            _listView.Items.Add(lstItm); ;
+                            _listView.Items.Add(lstItm);
                         }
                         // Apply writes the order of _checkedSignals, so it takes the previewed items.
                         _checkedSignals.Items.Clear();
