@@ -746,7 +746,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                 /// ask if the list of signals should be applied.
                 if (_cmdBar.Menu.MenuItems[3].Enabled)
                 {
-                    String sDialogXCaption = _tpsRM.GetString("VIEWIO_TXT_CLOSE_MOSTCOM_MSG_CAPT");
+                    String sDialogCaption = _tpsRM.GetString("VIEWIO_TXT_CLOSE_MOSTCOM_MSG_CAPT");
                     String sDialogText = _tpsRM.GetString("VIEWIO_TXT_CLOSE_MOSTCOM_MSG");
 
                     Control control = this.Parent;
@@ -759,7 +759,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                     GTPUMessageBox.Show(control,
                                         new MessageBoxEventHandler(this._onMostCommonClosing),
                                         sDialogText,
-                                        sDialogXCaption,
+                                        sDialogCaption,
                                         MessageBoxIcon.Question,
                                         MessageBoxButtons.YesNo);
                 }
