@@ -197,8 +197,8 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                 // Cleared first because Hashtable.Add throws on a key that already exists; a
                 // controller list holding the same URL twice would still throw.
                 _mostCommons.Clear();
-                IODataInfoCollection alSignal = _dclIO.GetSignals(IOFilterType.MostCommon_Bit);
-                foreach (IODataInfo ioInfo in alSignal)
+                IODataInfoCollection signals = _dclIO.GetSignals(IOFilterType.MostCommon_Bit);
+                foreach (IODataInfo ioInfo in signals)
                 {
                     _mostCommons.Add(ioInfo.Url, ioInfo);
                 }
@@ -335,9 +335,9 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             try
             {
                 _allSignals.Items.Clear();
-                IODataInfoCollection alSignal = _dclIO.GetSignals(IOFilterType.None);
+                IODataInfoCollection signals = _dclIO.GetSignals(IOFilterType.None);
                 ListViewItem lstItm;
-                foreach (IODataInfo item in alSignal)
+                foreach (IODataInfo item in signals)
                 {
                     lstItm = new ListViewItem(item.Name);
                     // Checks run in this order, so a signal matching several filters gets the
